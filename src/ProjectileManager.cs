@@ -34,7 +34,7 @@ public class ProjectileManager : MonoBehaviour {
 			nextSortingIndex = 1;
 		}
 
-		return 1;
+		return nextSortingIndex;
 	}
 
 	/// <summary>

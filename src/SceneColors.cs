@@ -53,11 +53,12 @@ public class SceneColors : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		LerpTransition();
+		LerpAlert();
 
-		sceneMaterial.SetColor("_TopColor", envColorTop);
-		sceneMaterial.SetColor("_BottomColor", envColorBottom);
+		sceneMaterial.SetColor("_TopColor", Color.Lerp(envColorTop, alertPalette.TopColor, currAlertLerp));
+		sceneMaterial.SetColor("_BottomColor", Color.Lerp(envColorBottom, alertPalette.BottomColor, currAlertLerp));
 
-		spriteMaterial.SetColor("_Color", spriteColor);
+		spriteMaterial.SetColor("_Color", Color.Lerp(spriteColor, alertPalette.SpriteColor, currAlertLerp));
 	}
 
 	private void LerpTransition(){

@@ -163,6 +163,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ADroppingOnTheCopShakesHimAndPeopleThrow()
+	{
+		GameManager game = StartGame();
+		Play.Wake();
+		CopController cop = Play.Find<CopController>();
+		cop.Show();
+		cop.GetComponent<PathFollowing>().enabled = false;
+		cop.transform.position = new Vector3(3, -2, 0);
+		Assert.True(Play.DropOn(cop));
+		Assert.True(Play.RunUntil(() => cop.GetComponent<Animator>().GetBool("DoShake"), 2));
+		Assert.Equal("0", GameObject.Find("Score").GetComponent<Text>().text);
+		Play.Do("wait 0.5");
+		int phones = Spawned(Play.Find<ProjectileManager>().bulletPrefab);
+		Assert.True(phones > 0);
+		Assert.Equal(GameObject.Find("People").transform.childCount, phones);
+	}
+
+	[Fact]
 	public void EveryFifthPointTurnsTheColoursToTheNextScheme()
 	{
 		GameManager game = StartGame();

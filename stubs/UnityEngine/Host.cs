@@ -40,7 +40,7 @@ namespace UnityEngine
 		internal static string pendingLevel;
 
 		public static string loadedLevel { get; private set; }
-		public static int frameCount { get; private set; }
+		private static int frameCount;
 
 		/// <summary>
 		/// Starts the engine afresh: no objects, scenes, prefabs, coroutines or layer rules, time at zero,

@@ -190,17 +190,13 @@ namespace UnityEngine
 	{
 	}
 
+	// Named after its texture.
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite s = new Sprite();
 			s.name = texture.name;
-			s.texture = texture;
-			s.rect = rect;
 			return s;
 		}
 	}

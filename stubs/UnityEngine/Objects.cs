@@ -289,11 +289,6 @@ namespace UnityEngine
 			get { return gameObject.transform; }
 		}
 
-		public string tag
-		{
-			get { return gameObject.tag; }
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObject.GetComponent<T>();
@@ -312,11 +307,6 @@ namespace UnityEngine
 		public bool CompareTag(string tag)
 		{
 			return gameObject.CompareTag(tag);
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			gameObject.SendMessage(methodName, value);
 		}
 
 		public AudioSource audio

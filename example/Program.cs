@@ -15,6 +15,7 @@ public static class Program
 	public static void Main()
 	{
 		Host.Begin(Scenes.PrefsFile);
+		Social.Open(Scenes.BoardsFile);
 		Scenes.Register();
 		Host.LoadScene("Intro");
 		string line;

@@ -10,6 +10,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	public const string PrefsFile = "prefs.txt";
+	public const string BoardsFile = "leaderboards.txt";
 
 	public static void Register()
 	{

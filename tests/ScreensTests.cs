@@ -179,9 +179,11 @@ public class ScreensTests
 	public void LeaderboardSyncTakesTheLargerScoreBothWays()
 	{
 		Play.Start(null);
-		Social.localUser.Authenticate(ok => { });
-		Social.ReportScore(120, "com.zenvalin.kaka.hiscore", ok => { });
-		Social.ReportScore(40, "com.zenvalin.kaka.totalscore", ok => { });
+		PlayerPrefs.SetInt("hiScore", 120);
+		PlayerPrefs.SetInt("totalScore", 40);
+		Host.LoadScene("Menu");
+		// The next run keeps the server's file; its own scores are set apart.
+		Play.Start(null, keepPrefs: true);
 		PlayerPrefs.SetInt("hiScore", 90);
 		PlayerPrefs.SetInt("totalScore", 300);
 		Host.LoadScene("Menu");

@@ -1,8 +1,10 @@
 // Stand-in for the Unity 4.6 engine's social platform (UnityEngine.Social, UnityEngine.SocialPlatforms):
-// a sign-in and leaderboard server kept in memory. Sign-in succeeds for one local user; each board
-// keeps every user's best score.
+// a sign-in and leaderboard server. Sign-in succeeds for one local user and lasts a run; each board
+// keeps every user's best score in a plain text file that the host names, one "board<TAB>user<TAB>score" a line.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -93,6 +95,7 @@ namespace UnityEngine
 
 		private static LocalUser user = new LocalUser();
 		private static readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
+		private static string file;
 
 		public static ILocalUser localUser
 		{
@@ -114,6 +117,7 @@ namespace UnityEngine
 			if (!boards[board].TryGetValue(user.id, out best) || score > best)
 			{
 				boards[board][user.id] = score;
+				Save();
 			}
 			callback(true);
 		}
@@ -135,11 +139,38 @@ namespace UnityEngine
 			}
 		}
 
-		// Host side: a new run starts signed out with an empty server.
-		public static void Clear()
+		// Host side: a new run starts signed out, with the boards kept in the given file.
+		public static void Open(string path)
 		{
 			user = new LocalUser();
 			boards.Clear();
+			file = path;
+			if (!File.Exists(path))
+			{
+				return;
+			}
+			foreach (string line in File.ReadAllLines(path))
+			{
+				string[] parts = line.Split('\t');
+				if (!boards.ContainsKey(parts[0]))
+				{
+					boards[parts[0]] = new Dictionary<string, long>();
+				}
+				boards[parts[0]][parts[1]] = long.Parse(parts[2], CultureInfo.InvariantCulture);
+			}
+		}
+
+		private static void Save()
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, Dictionary<string, long>> board in boards)
+			{
+				foreach (KeyValuePair<string, long> score in board.Value)
+				{
+					lines.Add(board.Key + "\t" + score.Key + "\t" + score.Value.ToString(CultureInfo.InvariantCulture));
+				}
+			}
+			File.WriteAllLines(file, lines);
 		}
 	}
 }

@@ -243,6 +243,10 @@ public static class Scenes
 			Colors(new Color(.1f, .1f, .3f), new Color(.2f, .3f, .5f), new Color(.6f, .6f, .8f))
 		};
 		colors.alertPalette = Colors(new Color(.8f, 0, 0), new Color(1, .3f, .3f), new Color(1, .6f, .6f));
+		MultiResolution resolution = background.AddComponent<MultiResolution>();
+		resolution.mMaterial = new Material();
+		resolution.lowResTexture = Texture("game_low");
+		resolution.hiResTexture = Texture("game_hi");
 
 		GameObject ground = Make("Ground", null, 0, -3.5f);
 		ground.tag = "World";

@@ -46,6 +46,7 @@ public class GameTests
 	public void TheFirstTapWakesTheBirdThatFliesOutAndPeopleCome()
 	{
 		StartGame();
+		Assert.Equal("game_hi", Play.Find<MultiResolution>().mMaterial.mainTexture.name);
 		BirdController bird = Play.Find<BirdController>();
 		Play.Do("wait 0.5", "touch");
 		Assert.Equal(BirdController.States.SLEEP, State());

@@ -182,7 +182,7 @@ public class ScreensTests
 		PlayerPrefs.SetInt("hiScore", 120);
 		PlayerPrefs.SetInt("totalScore", 40);
 		Host.LoadScene("Menu");
-		// The next run keeps the server's file; its own scores are set apart.
+		// The next run keeps the server's file and sets other scores in its prefs.
 		Play.Start(null, keepPrefs: true);
 		PlayerPrefs.SetInt("hiScore", 90);
 		PlayerPrefs.SetInt("totalScore", 300);

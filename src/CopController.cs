@@ -51,7 +51,7 @@ public class CopController : MonoBehaviour {
 	public void Resume()
 	{
 		mAnimator.speed = 1;
-		mFollow.enabled = false;
+		mFollow.enabled = true;
 	}
 	
 	public void GetAngry()

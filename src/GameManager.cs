@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void DropShit(){
-		if(!isPlaying && player.isAlive) return;
+		if(!isPlaying || !player.isAlive) return;
 
 		projectiles.DropShit(player);
 
@@ -330,7 +330,7 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void ShitMissed(){
-		if(!isPlaying && player.isAlive) return;
+		if(!isPlaying || !player.isAlive) return;
 
 		UpdateSpeed(false);
 		sounds.PlaySplat();

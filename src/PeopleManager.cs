@@ -97,7 +97,7 @@ public class PeopleManager : MonoBehaviour {
 		myPeople = gameObject.transform.GetComponentsInChildren<PeopleController>();
 		
 		foreach(PeopleController person in myPeople){
-			person.StopMoving();
+			person.StartMoving();
 		}
 		
 		StartSpawning();

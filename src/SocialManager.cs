@@ -155,11 +155,11 @@ public class SocialManager {
     }
 
     /// <summary>
-    /// The flag is set even on failure, so later submits and ShowLeaderboards go ahead either way.
+    /// The flag follows the result, so after a failed sign-in submits and ShowLeaderboards are skipped.
     /// </summary>
     private void ProcessAuthentication (bool success) {
 
-        isGameCenterActive = true;
+        isGameCenterActive = success;
 
         if (success) {
 

@@ -161,6 +161,14 @@ public class GameTests
 		Play.Do("wait 1.5");
 		Assert.False(person.gameObject.activeSelf);
 		Assert.Equal(-2f, copWalk.transform.position.y, 1);
+
+		// Stopped and resumed, the cop walks on.
+		CopController cop = Play.Find<CopController>();
+		cop.Stop();
+		cop.Resume();
+		float x = cop.transform.position.x;
+		Play.Do("wait 0.5");
+		Assert.NotEqual(x, cop.transform.position.x);
 	}
 
 	[Fact]
@@ -298,6 +306,11 @@ public class GameTests
 		Play.Do("wait 60");
 		Assert.Equal(people.maxPeople, people.transform.childCount);
 		Assert.True(people.minSpawnTime < 2);
+
+		// Stopped and resumed, they walk on.
+		people.Stop();
+		people.Resume();
+		Assert.All(people.GetComponentsInChildren<PathFollowing>(), walk => Assert.True(walk.isMoving));
 	}
 
 	[Fact]

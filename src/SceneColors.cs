@@ -46,7 +46,6 @@ public class SceneColors : MonoBehaviour {
 
 		int index = Mathf.FloorToInt((float)currentHour/(float)24 * palette.Length);		// round down
 
-		index = 0;
 		SetScheme(index);
 	}
 	

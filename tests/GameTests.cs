@@ -196,14 +196,15 @@ public class GameTests
 		Play.Wake();
 		SceneColors colors = Play.Find<SceneColors>();
 		PeopleController person = Play.Find<PeopleController>();
+		int first = Play.Get<int>(colors, "currTripletIndex"), next = (first + 1) % colors.palette.Length;
 		for (int score = 1; score <= 5; score++)
 		{
 			game.HitPerson(person, new Vector2(1, -3), person.transform.position);
-			Assert.Equal(score == 5 ? 1 : 0, Play.Get<int>(colors, "currTripletIndex"));
+			Assert.Equal(score == 5 ? next : first, Play.Get<int>(colors, "currTripletIndex"));
 		}
 		Play.Do("wait 5");
 		Color top = colors.sceneMaterial.GetColor("_TopColor");
-		Assert.True(Mathf.Abs(top.r - colors.palette[1].TopColor.r) < Mathf.Abs(top.r - colors.palette[0].TopColor.r));
+		Assert.True(Mathf.Abs(top.r - colors.palette[next].TopColor.r) < Mathf.Abs(top.r - colors.palette[first].TopColor.r));
 	}
 
 	[Fact]
@@ -378,7 +379,7 @@ public class GameTests
 		Play.Do("wait 0.2");
 		Assert.Equal(.1f, colors.alertLevel, 2);
 		Assert.False(nest.GetComponent<Animator>().GetBool("DoPanic"));
-		Assert.Equal(colors.palette[0].TopColor, colors.sceneMaterial.GetColor("_TopColor"));
+		Assert.Equal(colors.palette[Play.Get<int>(colors, "currTripletIndex")].TopColor, colors.sceneMaterial.GetColor("_TopColor"));
 
 		person.transform.position = new Vector3(.2f, -2.2f, 0);
 		Play.Do("wait 0.05");

@@ -95,9 +95,9 @@ public class AudioManager : MonoBehaviour {
     }
 
     // hit- school bell sound
-    public void PlayHit( float relativeInt = 1f ) {
+    public void PlayHit( float relativeIntensity = 1f ) {
 
-        PlayRandomSound(hitSounds, relativeInt);
+        PlayRandomSound(hitSounds, relativeIntensity);
     }
     public void PlayThrow () {
 

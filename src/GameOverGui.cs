@@ -176,7 +176,7 @@ public class GameOverGui : MonoBehaviour
 
 	public void OnTwitterButton()
 	{
-		this.social.PosGameOvertToTwitter();
+		this.social.PostGameOverToTwitter();
 	}
 
 	private void InitMusicButton()

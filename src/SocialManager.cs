@@ -99,7 +99,7 @@ public class SocialManager {
     /// score 42 gives "Just made a hi-score of 42! Can you beat me at #KakaAtaka?" followed by the
     /// short URL.
     /// </summary>
-    public void PosGameOvertToTwitter() {
+    public void PostGameOverToTwitter() {
 
         int index = (int)sceneMgr.globalData.gameOverReason;
         int score = sceneMgr.globalData.score;

@@ -133,7 +133,7 @@ public class AdsManager  {
             counter = 3;
         }
 
-        counter += -1;
+        counter -= 1;
 
         if (counter <= 0) {
 
@@ -176,7 +176,7 @@ public class AdsManager  {
 
         // default at start it 3, then reset when call to show ad happens
         int counter = PlayerPrefs.HasKey(adCounterKey) ? PlayerPrefs.GetInt(adCounterKey) : 3;
-        counter += -1;
+        counter -= 1;
 
         Debug.Log ("Interstitial count: " + counter);
 

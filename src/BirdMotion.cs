@@ -46,11 +46,11 @@ public class BirdMotion : MonoBehaviour
 		// degrees.
 		if (angle > 360)
 		{
-			angle += - 360;
+			angle -= 360;
 		}
 		else if (angle < 0)
 		{
-			angle += + 360;
+			angle += 360;
 		}
 			
 		path.rotation = Quaternion.Euler(0, 0, angle);

@@ -115,7 +115,7 @@ public class GameManager : MonoBehaviour {
 		gameSpeed = .9f;
 		UpdateSpeed(true);					// jacks our minimal speed
 		people.spawnTime = 1.5f;
-		colorsMgr.TransitionToScheme(Mathf.CeilToInt((float)(score/5)));
+		colorsMgr.TransitionToScheme(Mathf.CeilToInt(score/5));
 		gui.UpdateScore(score);
 	}
 

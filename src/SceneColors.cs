@@ -44,7 +44,7 @@ public class SceneColors : MonoBehaviour {
 			currentHour = defaultIndex;
 		}
 
-		int index = Mathf.FloorToInt((float)currentHour/(float)24 * palette.Length);		// round down
+		int index = Mathf.FloorToInt((float)currentHour/24 * palette.Length);		// round down
 
 		SetScheme(index);
 	}

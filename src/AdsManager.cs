@@ -46,7 +46,7 @@ public class AdsManager  {
     public void InitChartboost() {
 
         // chartboost object must be present in the scene
-        GameObject cbObject = GameObject.Find(CHARTBOOST_OBJECT_NAME);
+        GameObject.Find(CHARTBOOST_OBJECT_NAME);
 
         Debug.Log("Get chartboost script");
 

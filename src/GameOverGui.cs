@@ -109,8 +109,7 @@ public class GameOverGui : MonoBehaviour
 			scoreLabel.text += "!";
 
 			//	Particles!
-			string pName = "__Prefabs/HiScoreParticles";
-			GameObject go = Instantiate(Resources.Load(pName, typeof(GameObject))) as GameObject;
+			Instantiate(Resources.Load("__Prefabs/HiScoreParticles", typeof(GameObject)));
 		}
 		else
 		{

@@ -28,14 +28,12 @@ public class LogoAnimations : MonoBehaviour
 		this.transform.parent = GameObject.Find("GUI").transform; 
 		this.tr = this.gameObject.GetComponent<RectTransform>();
 
-		var nul = Vector2.zero;
-		
 		// Zero offsets with anchors from 0 to 1 stretch the logo over the whole GUI parent.
-		this.tr.anchoredPosition = nul;
-		this.tr.offsetMin = nul;
-		this.tr.offsetMax = nul;
+		this.tr.anchoredPosition = Vector2.zero;
+		this.tr.offsetMin = Vector2.zero;
+		this.tr.offsetMax = Vector2.zero;
 
-		this.tr.anchorMin = nul;
+		this.tr.anchorMin = Vector2.zero;
 		this.tr.anchorMax = new Vector2(1.0f, 1.0f);
 		
 		this.myImages = this.transform.GetComponentsInChildren<Image>();
